@@ -57,6 +57,9 @@ public class Creature : MonoBehaviour {
 		capsule = GetComponent<CapsuleCollider>();
 		sphere = GetComponentInChildren<SphereCollider>();
 		damager = GetComponentInChildren<CreatureDamager>();
+		// Health and damage grow with the level; set before CreatureHealther's OnEnable fills it.
+		damager.damage = 3*level;
+		GetComponent<CreatureHealther>().health = 25*level;
 		// Bit mask for the Ground layer, used by the raycasts in SetRandomPath.
 		ground = 1 << LayerMask.NameToLayer("Ground");
 		firstPos = transform.position;

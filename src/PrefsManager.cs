@@ -262,9 +262,9 @@ public class PrefsManager : MonoBehaviour
             case 1:
                 return "Puntos de actualización: ";
             case 2:
-                return "Точки обновления: ";
-            case 3:
                 return "Pontos de atualização: ";
+            case 3:
+                return "Точки обновления: ";
             case 4:
                 return "アップグレードポイント: ";
             case 5:
