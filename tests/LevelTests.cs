@@ -68,7 +68,7 @@ public class LevelTests
         Engine.Run(.1f);
         var bar = Play.Get<Image>("EnergyFill");
         Input.Press(KeyCode.Space);
-        Engine.Run(.2f);
+        Engine.Run(.4f);
         Input.Press(KeyCode.Space);
         Engine.Run(.5f);
         Assert.InRange(bar.fillAmount, .55f, .65f);
@@ -138,11 +138,9 @@ public class LevelTests
         Assert.False(wolf.gameObject.activeSelf);
         Engine.Run(92);
         Assert.False(wolf.gameObject.activeSelf);
-        Engine.Run(1.5f);
-        Assert.True(wolf.gameObject.activeSelf);
-        Engine.Run(1);
-        Assert.Equal(0, wolf.transform.position.y);
-        Assert.True(Vector3.Distance(wolf.transform.position, new Vector3(25, 0, 0)) < 3);
+        Assert.True(Play.RunUntil(() => wolf.gameObject.activeSelf, 1.5f));
+        Assert.True(Vector3.Distance(wolf.transform.position, new Vector3(25, 0, 0)) < .1f);
+        Assert.False(Play.RunUntil(() => !wolf.gameObject.activeSelf, 4));
 
         Play.Player.position = new Vector3(500, 0, 0);
         Engine.Run(1.1f);
@@ -163,6 +161,8 @@ public class LevelTests
         Assert.Equal(("85 / 100", "32 / 50"), (Play.Text("PlayerHealth"), Play.Text("Companion1Health")));
         Engine.Run(3.1f);
         Assert.Equal(new[] { "+5HP", "+25XP" }, Object.FindObjectsOfType<DamageFollow>().Select(n => n.GetComponent<Text>().text));
+        Engine.Run(2);
+        Assert.Empty(Object.FindObjectsOfType<DamageFollow>());
 
         Health(1).GetDamage(Play.Deaths.companions[1].transform, 100);
         Assert.Equal(("Deer 0/1", 1), (Play.Text("Quest"), PlayerPrefs.GetInt("QuestActive")));
