@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
 
@@ -44,7 +43,7 @@ namespace UnityEngine
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -107,7 +106,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Clamp01(float value) => Math.Clamp(value, 0, 1);
+        internal static float Clamp01(float value) => Math.Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 

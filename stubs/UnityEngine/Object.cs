@@ -198,7 +198,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
+        internal Vector3 localPosition;
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
         public Transform parent { get; private set; }
