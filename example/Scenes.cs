@@ -27,7 +27,7 @@ public static class Scenes
         return g;
     }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component => Make(name, parent).AddComponent<T>();
+    static T Add<T>(string name, Transform parent = null) where T : Component, new() => Make(name, parent).AddComponent<T>();
 
     static Text Label(string name, Transform parent, string text = "")
     {

@@ -43,17 +43,15 @@ namespace UnityEngine
         {
             this.name = name;
             Engine.objects.Add(this);
-            transform = (Transform)AddComponent(types.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform));
-            foreach (var t in types.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(t);
+            transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
+            Attach(transform);
         }
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component, new()
         {
-            var c = (Component)Activator.CreateInstance(type);
+            var c = new T();
             Attach(c);
             if (!Engine.loading && activeInHierarchy) Engine.Wake(c);
             return c;
