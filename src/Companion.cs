@@ -129,7 +129,7 @@ public class Companion : MonoBehaviour
                     if (HasTarget())
                     {
                         state = State.Chase;
-                        if (!target)
+                        if (!targets.Contains(target))
                             SetNewTarget(targets[0]);
                     }
                     else
@@ -228,7 +228,8 @@ public class Companion : MonoBehaviour
 
     public void TargetExit(Transform t)
     {
-        targets.Remove(t);
+        if (!targets.Remove(t))
+            return;
 
         if (!TooFar())
         {

@@ -20,7 +20,7 @@ public class CompanionDetection : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        // Exit is unfiltered; removing a collider that was never added leaves the list unchanged.
+        // Exit is unfiltered; Companion ignores a collider that was never added.
         companion.TargetExit(other.transform);
     }
 

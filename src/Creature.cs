@@ -198,7 +198,7 @@ public class Creature : MonoBehaviour {
 	}
 
 	public void TargetExit(Transform t){
-		targets.Remove(t);
+		if(!targets.Remove(t))return;
 		// Cowardly creatures keep fleeing by themselves in Update, so only hostile ones react to
 		// an exit here.
 		if(type!=Type.Cowardly){

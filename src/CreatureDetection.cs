@@ -26,8 +26,8 @@ public class CreatureDetection : MonoBehaviour {
 	}
 
 	void OnTriggerExit(Collider other){
-		// Every exit is forwarded, even colliders that were never added on enter; removing a
-		// missing one does nothing.
+		// Every exit is forwarded, even colliders that were never added on enter; Creature ignores
+		// a missing one.
 		creature.TargetExit(other.transform);
 		if(other.tag == "Player")healther.PlayerExit();
 	}

@@ -154,7 +154,8 @@ public class PrefsManager : MonoBehaviour
     void SetExperienceText()
     {
         experienceText.text = currentExperience + "/" + experience;
-        experienceValue = currentExperience / experience;
+        // At level 0 the threshold is 0, and 0/0 would leave the bar's fill NaN for good.
+        experienceValue = experience > 0 ? currentExperience / experience : 0;
     }
 
     void SetStatText(int i)
@@ -165,16 +166,16 @@ public class PrefsManager : MonoBehaviour
                 // Displayed health uses a fixed factor of 20, separate from the multiplier applied
                 // below.
                 statTexts[0].text = ((upPrefValues[0] + 5) * 20).ToString();
-                // The != checks make each tier apply only once. Tiers are checked from highest to
-                // lowest, so a save loaded straight at a high level unlocks both skills of that
-                // tier.
+                // The checks make each tier apply only once and never step back from a higher one.
+                // Tiers are checked from highest to lowest, so a save loaded straight at a high
+                // level unlocks both skills of that tier.
                 if (level > 29 && healthMultipler != 12)
                 {
                     healthMultipler = 12;
                     skillLocks[0].SetActive(false);
                     skillLocks[2].SetActive(false);
                 }
-                else if (level > 9 && healthMultipler != 11)
+                else if (level > 9 && healthMultipler < 11)
                 {
                     healthMultipler = 11;
                     skillLocks[0].SetActive(false);
@@ -193,7 +194,7 @@ public class PrefsManager : MonoBehaviour
                     skillLocks[1].SetActive(false);
                     skillLocks[3].SetActive(false);
                 }
-                else if (level > 19 && attackMultipler != 1.1f)
+                else if (level > 19 && attackMultipler < 1.1f)
                 {
                     attackMultipler = 1.1f;
                     skillLocks[1].SetActive(false);

@@ -37,6 +37,11 @@ public class LevelTests
         Input.SetAxis("Vertical", 1);
         Engine.Run(1);
         Assert.Equal(3.5f, Play.Player.position.z, 1);
+
+        Play.Launch();
+        PlayerPrefs.SetInt("Level", 0);
+        Play.Level();
+        Assert.InRange(Play.Get<Image>("ExpBar").fillAmount, 0, 1);
     }
 
     [Fact]
@@ -51,6 +56,14 @@ public class LevelTests
         Assert.All(prefs.upButtons, b => Assert.False(b.interactable));
         Assert.False(prefs.upArrow.activeSelf);
         Assert.Equal(1, Play.Played(prefs, "upgrade"));
+
+        Play.Launch();
+        PlayerPrefs.SetInt("Level", 40);
+        PlayerPrefs.SetInt("Upgrade", 2);
+        Play.Level();
+        Play.Prefs.UpgradeStat(0);
+        Play.Prefs.UpgradeStat(1);
+        Assert.Equal(("144 / 144", "16-19"), (Play.Text("PlayerHealth"), Play.Prefs.statTexts[3].text));
     }
 
     [Fact]
@@ -179,7 +192,7 @@ public class LevelTests
         Play.Launch();
         Play.Level();
         var companion = Play.Deaths.companions[0];
-        Play.Deaths.companions[1].gameObject.SetActive(false);
+        Play.Leave(Play.Deaths.companions[1]);
         Play.Deaths.creatures[0].transform.position = companion.transform.position + new Vector3(2, 0, 0);
         Assert.True(Play.RunUntil(() => Play.Played(companion, "Companion1Attack") > 1, 10));
         Assert.Contains(Play.Deaths.creatures, c => Play.Played(c, "WolfHit") > 0);
@@ -187,6 +200,61 @@ public class LevelTests
         Play.Player.position = new Vector3(100, 0, 0);
         Engine.Run(15);
         Assert.True(Vector3.Distance(companion.transform.position, Play.Player.position) <= 30);
+    }
+
+    [Fact]
+    public void CompanionKeepsItsFightWhenThePlayerLeavesAndTakesAQueuedTargetWhenBack()
+    {
+        Play.Launch();
+        Play.Level();
+        var companion = Play.Deaths.companions[0];
+        var damager = companion.GetComponentInChildren<CompanionDamager>();
+        Play.Leave(Play.Deaths.companions[1]);
+        companion.transform.position = new Vector3(5, 0, -20);
+        Play.Deaths.creatures[0].transform.position = new Vector3(7, 0, -20);
+        Play.Deaths.creatures[2].transform.position = new Vector3(7, 0, -19);
+        Engine.Run(.1f);
+        var fight = damager.target;
+        // The player steps in and out of the companion's detection, out of the wolves' reach.
+        for (int i = 0; i < 6; i++)
+        {
+            Play.Player.position = new Vector3(i % 2 * -3 - 4, 0, -20);
+            Engine.Run(.1f);
+            Assert.Equal(fight, damager.target);
+        }
+
+        // A companion slower than a wolf, so that the wolf that meets it on its way keeps up.
+        companion.runSpeed = 5;
+        Play.Player.position = companion.transform.position + new Vector3(0, 0, -60);
+        Play.Deaths.creatures[0].transform.position = new Vector3(60, 0, -20);
+        Play.Deaths.creatures[2].transform.position = new Vector3(-60, 0, -20);
+        Engine.Run(1.1f);
+        Play.Deaths.creatures[1].transform.position = companion.transform.position + new Vector3(0, 0, -4);
+        Assert.True(Play.RunUntil(() => damager.target == Health(1), 20));
+    }
+
+    [Fact]
+    public void WolfKeepsItsFightWhenAnotherWolfLeaves()
+    {
+        Play.Launch();
+        Play.Level();
+        var companion = Play.Deaths.companions[0];
+        Play.Leave(Play.Deaths.companions[1]);
+        var wolf = Play.Deaths.creatures[0].transform;
+        Play.Player.position = new Vector3(0, 0, -20);
+        companion.transform.position = new Vector3(0, 0, -18);
+        wolf.position = new Vector3(0, 0, -19);
+        Assert.True(Play.RunUntil(() => Play.Played(Play.Player, "playerHit") + Play.Played(companion, "Companion1Hit") > 0, 5));
+        var spared = Play.Played(Play.Player, "playerHit") > 0 ? (Component)companion : Play.Player;
+        // A wolf of the same kind, which this one never takes on, comes and goes.
+        for (int i = 0; i < 20; i++)
+        {
+            Play.Deaths.creatures[2].transform.position = wolf.position + new Vector3(-8, 0, 0);
+            Engine.Frame(.02f);
+            Play.Deaths.creatures[2].transform.position = new Vector3(-60, 0, -20);
+            Engine.Run(.3f);
+        }
+        Assert.Equal(0, Play.Played(spared, "playerHit") + Play.Played(spared, "Companion1Hit"));
     }
 
     [Fact]

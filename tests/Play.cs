@@ -33,10 +33,13 @@ static class Play
         Engine.Run(.2f);
         if (!companions)
             foreach (var companion in Deaths.companions)
-            {
-                companion.gameObject.SetActive(false);
-                Deaths.CreatureDead(companion.transform, false, 0);
-            }
+                Leave(companion);
+    }
+
+    public static void Leave(Companion companion)
+    {
+        companion.gameObject.SetActive(false);
+        Deaths.CreatureDead(companion.transform, false, 0);
     }
 
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
