@@ -68,8 +68,7 @@ public class Companion : MonoBehaviour
 
         // NameToLayer gives a layer index; shifting 1 by it builds the single-layer bitmask that
         // Physics.Linecast expects.
-        LayerMask groundLayer = 1 << LayerMask.NameToLayer("Ground");
-        ground = groundLayer.value;
+        ground = 1 << LayerMask.NameToLayer("Ground");
     }
 
     void OnEnable()

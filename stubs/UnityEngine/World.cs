@@ -52,9 +52,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly Dictionary<string, int> layers = new Dictionary<string, int> { ["Default"] = 0 };
-        public int value;
-
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
         /// <summary>Each new name gets its own number from 8 up.</summary>
         public static int NameToLayer(string layerName)
