@@ -8,7 +8,7 @@ public class ChangerEnabler : MonoBehaviour//Wywoływanie metod przy uruchominiu
     {
         for(int i = 0; i < changers.Length; i++)
         {
-            changers[i].Initiliaze();
+            changers[i].Initialize();
         }
         // Only this component is removed, once every changer has loaded its saved name.
         Destroy(this);

@@ -277,11 +277,11 @@ public class Companion : MonoBehaviour
         sphere.enabled = false;
 
         // Sinking starts after 5 seconds; ReSpawn is called after 60 seconds.
-        Invoke("EnableSikning", 5);
+        Invoke("EnableSinking", 5);
         Invoke("ReSpawn", 60);
     }
 
-    void EnableSikning()
+    void EnableSinking()
     {
         sinking.enabled = true;
     }

@@ -246,12 +246,12 @@ public class Creature : MonoBehaviour {
 		anim.SetInteger("State",Random.Range(4,6));
 		capsule.enabled = false;
 		sphere.enabled = false;
-		Invoke("EnableSikning",5f); //simulate falling through the floor
+		Invoke("EnableSinking",5f); //simulate falling through the floor
 		Invoke("SetAlive",6f);
 		Invoke("ReSpawn",100f);
 	}
 
-	void EnableSikning(){sinking.enabled = true;}
+	void EnableSinking(){sinking.enabled = true;}
 
 	void SetAlive(){alive = false;}
 

@@ -36,7 +36,7 @@ public class CreatureHealther : MonoBehaviour {
 			// Companion.
 			deathManager.CreatureDead(transform, (attacker.tag=="Player"||attacker.tag=="Companion"),health); //tell the manager you are dead; bonus if player killed
 			// The bar stays up for 2 seconds so the empty value can be seen.
-			Invoke("DisableEneryBar",2f);
+			Invoke("DisableEnergyBar",2f);
 		}else{
 			creature.PlayHitSound();
 		}
@@ -53,10 +53,10 @@ public class CreatureHealther : MonoBehaviour {
 
 	public void PlayerExit(){
 		// A bar at zero health is already set to close through the delayed call in GetDamage.
-		if(currentHealth>0f)DisableEneryBar();
+		if(currentHealth>0f)DisableEnergyBar();
 	}
 
-	void DisableEneryBar(){
+	void DisableEnergyBar(){
 		if(energyBar){
 			energyBar.gameObject.SetActive(false);
 			energyBar = null;

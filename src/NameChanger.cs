@@ -7,7 +7,7 @@ public class NameChanger : MonoBehaviour//Zapis wpisywanych do pola nazw
     public Text text;//Tekst zawierający zaproponowane nazwy
     string nm;//Wpisana nazwa
 
-    public void Initiliaze()//Uruchomienie przed pierwszym wywołaniem
+    public void Initialize()//Uruchomienie przed pierwszym wywołaniem
     {
         field = GetComponent<InputField>();
 

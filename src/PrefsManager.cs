@@ -45,8 +45,8 @@ public class PrefsManager : MonoBehaviour
     public Text pointText;
     public GameObject[] skillLocks;
     public Slider soundSlider;
-    int healthMultipler = 10;
-    float attackMultipler = 1;
+    int healthMultiplier = 10;
+    float attackMultiplier = 1;
     Color xpColor = Color.green;
     Color healthColor = Color.red;
     DamageManager damager;
@@ -169,39 +169,39 @@ public class PrefsManager : MonoBehaviour
                 // The checks make each tier apply only once and never step back from a higher one.
                 // Tiers are checked from highest to lowest, so a save loaded straight at a high
                 // level unlocks both skills of that tier.
-                if (level > 29 && healthMultipler != 12)
+                if (level > 29 && healthMultiplier != 12)
                 {
-                    healthMultipler = 12;
+                    healthMultiplier = 12;
                     skillLocks[0].SetActive(false);
                     skillLocks[2].SetActive(false);
                 }
-                else if (level > 9 && healthMultipler < 11)
+                else if (level > 9 && healthMultiplier < 11)
                 {
-                    healthMultipler = 11;
+                    healthMultiplier = 11;
                     skillLocks[0].SetActive(false);
                 }
                 // Example: stat 0 at multiplier 10 gives 50, so the player gets 100 and each
                 // companion 50.
-                var health = (upPrefValues[0] + 5) * healthMultipler;
+                var health = (upPrefValues[0] + 5) * healthMultiplier;
                 playerHealther.SetHealth(health * 2);
                 companionHealthers[0].SetHealth(health);
                 companionHealthers[1].SetHealth(health);
                 break;
             case 1:
-                if (level > 39 && attackMultipler != 1.2f)
+                if (level > 39 && attackMultiplier != 1.2f)
                 {
-                    attackMultipler = 1.2f;
+                    attackMultiplier = 1.2f;
                     skillLocks[1].SetActive(false);
                     skillLocks[3].SetActive(false);
                 }
-                else if (level > 19 && attackMultipler < 1.1f)
+                else if (level > 19 && attackMultiplier < 1.1f)
                 {
-                    attackMultipler = 1.1f;
+                    attackMultiplier = 1.1f;
                     skillLocks[1].SetActive(false);
                 }
                 // Example: stat 2 with multiplier 1.1 gives 22, shown as "19-24" after truncating
                 // 19.8 and 24.2.
-                var damage = (upPrefValues[1] * 5 + 10) * attackMultipler;
+                var damage = (upPrefValues[1] * 5 + 10) * attackMultiplier;
                 statTexts[3].text = (int)(damage * 0.9f) + "-" + (int)(damage * 1.1f);
                 for (int d = 0; d < playerDamagers.Length; d++)
                 {
