@@ -156,14 +156,14 @@ public class Companion : MonoBehaviour
                 else
                 {
                     agent.SetDestination(transform.position);
-                    var relativePos = Quaternion.LookRotation(target.position - transform.position);
-                    var relativePosEuler = relativePos.eulerAngles;
+                    var rotation = Quaternion.LookRotation(target.position - transform.position);
+                    var euler = rotation.eulerAngles;
                     // Keeps only yaw so the body turns but never tilts toward targets above or
                     // below it.
-                    relativePosEuler.x = 0; relativePosEuler.z = 0;
-                    relativePos = Quaternion.Euler(relativePosEuler);
+                    euler.x = 0; euler.z = 0;
+                    rotation = Quaternion.Euler(euler);
 
-                    if (Quaternion.Angle(transform.rotation, relativePos) < attackAngle)
+                    if (Quaternion.Angle(transform.rotation, rotation) < attackAngle)
                     {
                         if (Time.time > nextAttack)
                         {
@@ -182,7 +182,7 @@ public class Companion : MonoBehaviour
                     {
                         // Slerp fraction is 25 × deltaTime, e.g. halfway per frame at 0.02 s. It
                         // reaches the full turn at 0.04 s or slower.
-                        transform.rotation = Quaternion.Slerp(transform.rotation, relativePos, rotationSpeed * Time.deltaTime);
+                        transform.rotation = Quaternion.Slerp(transform.rotation, rotation, rotationSpeed * Time.deltaTime);
                     }
                 }
 
@@ -294,7 +294,7 @@ public class Companion : MonoBehaviour
     void SetRandomPath(bool pos)
     {
         // Keeps drawing points until one hits the Ground layer.
-        bool b = true;
+        bool searching = true;
         do
         {
             var r = Random.insideUnitCircle * followDistance;
@@ -305,7 +305,7 @@ public class Companion : MonoBehaviour
             // Casts upward from 100 below the drawn point to 25 above the player's height.
             if (Physics.Linecast(v, new Vector3(v.x, (player.position.y + 25f), v.z), out hit, ground))
             {
-                b = false;
+                searching = false;
 
                 if (pos)
                 {
@@ -321,7 +321,7 @@ public class Companion : MonoBehaviour
                     agent.SetDestination(hit.point);
                 }
             }
-        } while (b);
+        } while (searching);
     }
 
     void CheckDistance()

@@ -247,13 +247,13 @@ public class Creature : MonoBehaviour {
 		capsule.enabled = false;
 		sphere.enabled = false;
 		Invoke("EnableSinking",5f); //simulate falling through the floor
-		Invoke("SetAlive",6f);
+		Invoke("Despawn",6f);
 		Invoke("ReSpawn",100f);
 	}
 
 	void EnableSinking(){sinking.enabled = true;}
 
-	void SetAlive(){alive = false;}
+	void Despawn(){alive = false;}
 
 	void ReSpawn(){alive = true;}
 
@@ -263,17 +263,17 @@ public class Creature : MonoBehaviour {
 	/// walkRange with no Ground under it never returns.
 	/// </summary>
 	void SetRandomPath(){
-		bool valid = true;
+		bool searching = true;
 		do{
 			Vector2 random = Random.insideUnitCircle*walkRange;
 			Vector3 rand = firstPos + new Vector3(random.x,0f,random.y);
 			rand -= new Vector3(0f,25f,0f);
 			RaycastHit hit;
 			if(Physics.Linecast(rand, new Vector3(rand.x,firstPos.y+25f,rand.z), out hit, ground)){
-				valid = false;
+				searching = false;
 				agent.SetDestination(hit.point);
 			}
-		}while(valid);
+		}while(searching);
 	}
 
 	/// <summary>

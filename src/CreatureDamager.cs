@@ -9,7 +9,7 @@ public class CreatureDamager : MonoBehaviour {
 	[HideInInspector]public float damage;
 	PlayerHealther pTarget;
 	CreatureHealther cTarget;
-	bool targetCompanion;
+	bool targetIsPlayerHealther;
 	Transform attacker;
 
 	void Start(){
@@ -18,7 +18,7 @@ public class CreatureDamager : MonoBehaviour {
 
 	void NewEvent(){
 		// The flag set by the latest SetTarget picks which of the two health types takes the hit.
-		if(targetCompanion){
+		if(targetIsPlayerHealther){
 			pTarget.GetDamage(RandomDamage());
 		}else{
 			cTarget.GetDamage(attacker,RandomDamage());
@@ -27,12 +27,12 @@ public class CreatureDamager : MonoBehaviour {
 
 	public void SetTarget(PlayerHealther t){
 		pTarget = t;
-		targetCompanion = true;
+		targetIsPlayerHealther = true;
 	}
 
 	public void SetTarget(CreatureHealther t){
 		cTarget = t;
-		targetCompanion = false;
+		targetIsPlayerHealther = false;
 	}
 
 	int RandomDamage(){

@@ -47,7 +47,7 @@ public class DeathManager : MonoBehaviour {
 		}
 	}
 
-	public void CreatureDead(Transform t, bool killedPlayer,float h){
+	public void CreatureDead(Transform t, bool killedByPlayer,float h){
 		for(int i = 0; i<creatures.Length;i++){
 			creatures[i].TargetDead(t);
 		}
@@ -55,7 +55,7 @@ public class DeathManager : MonoBehaviour {
 			companions[i].TargetDead(t);
 		}
 		// Quest progress is matched by the creature's object name, which was localized in Start.
-		if(killedPlayer){
+		if(killedByPlayer){
 			quester.KilledEnemy(t.name);
 			prefser.AddBonuses(h,t);
 		}

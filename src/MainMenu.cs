@@ -112,9 +112,9 @@ public class MainMenu : MonoBehaviour {
 		var notificationParams = new NotificationParams {	
 			Id = NotificationIdHandler.GetNotificationId(),
 			Delay = System.TimeSpan.FromHours(12),
-			Title = NotificationText1(),
-			Message = NotificationText2(),
-			Ticker = NotificationText1(),
+			Title = NotificationTitle(),
+			Message = NotificationMessage(),
+			Ticker = NotificationTitle(),
 			Sound = true,
 			Vibrate = true,
 			Vibration = new int[] { 500, 500, 500, 500 },
@@ -137,7 +137,7 @@ public class MainMenu : MonoBehaviour {
 	/// Both text switches follow the language order in the field comment; any unknown index falls
 	/// back to English.
 	/// </summary>
-	string NotificationText2(){ //always 12 hours 
+	string NotificationMessage(){ //always 12 hours 
 		switch(language){
 			case 1:return "¡Reproducir Ahora!";
 			case 2:return "Jogue Agora!";
@@ -153,7 +153,7 @@ public class MainMenu : MonoBehaviour {
 			default:return "Play Now!";}
 	}
 
-	string NotificationText1(){
+	string NotificationTitle(){
 		switch(language){
 			case 1:return "Es tiempo de guerra...";
 			case 2:return "É tempo de guerra...";

@@ -19,14 +19,14 @@ public class PlayerDamager : MonoBehaviour
     //Oblicz jakie obrażenia otrzyma przeciwnik
     int RandomDamage()
     {
-        float n = 1;
+        float multiplier = 1;
         if(extraDamage.activeInHierarchy)//Jeśli przedmiot aktywny zwiększ obrażenia
         {
-            n = 2;
+            multiplier = 2;
         }
         // Damage is the base ±10%, then multiplied and truncated; e.g. base 10 with the bonus item
         // active gives 18 to 22.
-        return (int)(Random.Range(damage * 0.9f, damage * 1.1f) * n);//Oblicz losowe obrażenia po uwzględnieniu mnożnika
+        return (int)(Random.Range(damage * 0.9f, damage * 1.1f) * multiplier);//Oblicz losowe obrażenia po uwzględnieniu mnożnika
     }
 
     //Ustal jaka bazowa ilość obrażeń będzie zadana

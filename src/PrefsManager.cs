@@ -304,17 +304,17 @@ public class PrefsManager : MonoBehaviour
     IEnumerator SendBonuses(Transform t, float h)
     {
         // Integer truncation: h = 12 heals 2 HP.
-        int temp = (int)(h / 5);
+        int heal = (int)(h / 5);
         for (int i = 0; i < 2; i++)
         {
-            companionHealthers[i].AddHealth(temp);
+            companionHealthers[i].AddHealth(heal);
         }
         // Experience is granted at once; only the floating numbers are delayed, so the two popups
         // appear one after the other.
         GetExp(h);
-        playerHealther.AddHealth(temp);
+        playerHealther.AddHealth(heal);
         yield return new WaitForSeconds(2.5f);
-        damager.SendNumber(t, "+" + temp + "HP", 1, healthColor);
+        damager.SendNumber(t, "+" + heal + "HP", 1, healthColor);
         yield return new WaitForSeconds(0.5f);
         damager.SendNumber(t, "+" + h + "XP", 1, xpColor);
     }
